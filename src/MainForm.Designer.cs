@@ -35,6 +35,7 @@ namespace Bootloader
             this.btn_portOpen = new System.Windows.Forms.Button();
             this.progressBarBootload = new System.Windows.Forms.ProgressBar();
             this.btn_File = new System.Windows.Forms.Button();
+            this.btn_PortsUpdate = new System.Windows.Forms.Button();
             this.gpBox_ComPort = new System.Windows.Forms.GroupBox();
             this.gpBox_Progress = new System.Windows.Forms.GroupBox();
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
@@ -101,6 +102,16 @@ namespace Bootloader
             this.btn_File.UseVisualStyleBackColor = true;
             this.btn_File.Click += new System.EventHandler(this.btn_File_Click);
             // 
+            // btn_PortsUpdate
+            // 
+            this.btn_PortsUpdate.Location = new System.Drawing.Point(66, 88);
+            this.btn_PortsUpdate.Name = "btn_PortsUpdate";
+            this.btn_PortsUpdate.Size = new System.Drawing.Size(75, 23);
+            this.btn_PortsUpdate.TabIndex = 19;
+            this.btn_PortsUpdate.Text = "Refresh";
+            this.btn_PortsUpdate.UseVisualStyleBackColor = true;
+            this.btn_PortsUpdate.Click += new System.EventHandler(this.btn_PortsUpdate_Click);
+            // 
             // gpBox_ComPort
             // 
             this.gpBox_ComPort.Controls.Add(this.cb_PortSelected);
@@ -159,6 +170,7 @@ namespace Bootloader
             this.ClientSize = new System.Drawing.Size(305, 344);
             this.Controls.Add(this.label1);
             this.Controls.Add(this.btn_File);
+            this.Controls.Add(this.btn_PortsUpdate);
             this.Controls.Add(this.btn_portOpen);
             this.Controls.Add(this.pictureBox2);
             this.Controls.Add(this.gpBox_Progress);
@@ -187,6 +199,7 @@ namespace Bootloader
         private System.Windows.Forms.Label label_message;
         private System.Windows.Forms.ProgressBar progressBarBootload;
         private System.Windows.Forms.Button btn_File;
+        private System.Windows.Forms.Button btn_PortsUpdate;
         private System.Windows.Forms.Button btn_portOpen;
         private System.Windows.Forms.Label label_Status;
         private System.Windows.Forms.GroupBox gpBox_ComPort;
