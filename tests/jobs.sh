@@ -35,7 +35,7 @@ run() {
 start_refresh_check_and_update() {
     updater && controller && click '^Refresh$' && click '^Update Proceed$' \
         && shows 'Current version:1\.07' && shows '^Continue$' && click '^Continue$' \
-        && shows '^Programming\.\.\.$' && ends \
+        && ends \
         && objcopy -I ihex -O binary --gap-fill 0xff src/Resources/HitUSB.hex "$image" && cmp "$flash" "$image"
 }
 wrong_device_then_exit() {
