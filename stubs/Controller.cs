@@ -47,8 +47,8 @@ static class Controller
             throw new IOException("can't link " + args[0] + ": is it there already?");
         try
         {
-            AnswerVersion(args.Length > 2 ? byte.Parse(args[2]) : (byte)1);
-            File.WriteAllBytes(args[1], Program());
+            NormalMode(args.Length > 2 ? byte.Parse(args[2]) : (byte)1);
+            File.WriteAllBytes(args[1], BootloaderMode());
         }
         finally
         {
@@ -57,7 +57,7 @@ static class Controller
     }
 
     /// <summary>Normal mode, until the update-mode instruction.</summary>
-    static void AnswerVersion(byte station)
+    static void NormalMode(byte station)
     {
         while (true)
         {
@@ -73,7 +73,7 @@ static class Controller
     }
 
     /// <summary>Bootloader mode, until the finish packet; returns the flash image.</summary>
-    static byte[] Program()
+    static byte[] BootloaderMode()
     {
         int end = 0, offset = 0;
         while (true)

@@ -5,6 +5,7 @@
 cd "$(dirname "$0")/.." || exit 1
 port=/dev/ttyUSB9 flash=$(mktemp) image=$(mktemp)
 passed=0 failed=0 updater= controller=
+if [ -L $port ]; then rm $port; fi
 
 controller() {
     mono stubs/bin/Controller.exe $port "$flash" "$@" & controller=$!
