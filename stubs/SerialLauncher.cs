@@ -39,9 +39,10 @@ static class SerialLauncher
                             raise.Invoke(port, chars);
                     }
             }
-            catch (Exception)
+            catch (Exception e) when (!(e is TargetInvocationException))
             {
-                // The form may close or the port be closed while it is looked at.
+                // The form may close or the port be closed while it is looked at; a fault of the
+                // program's own handler is not hidden.
             }
         }
     }
