@@ -29,6 +29,16 @@ namespace Bootloader
         private MemoryStream stream;
 
         private System.IO.Ports.SerialPort s_Port = new System.IO.Ports.SerialPort();
+
+        /// <summary>
+        /// The first bytes of a reply that came without the rest, kept until the rest arrives.
+        /// </summary>
+        private byte[] rxPart = new byte[0];
+
+        /// <summary>
+        /// Counts 30 s from the erase, and again from each line sent; t1_Tick shows the failure.
+        /// </summary>
+        private System.Windows.Forms.Timer progTimer = new System.Windows.Forms.Timer();
         
         /// <summary>
         /// Each flag ends one of the DoEvents wait loops. Time_up is cleared by a Forms timer on
@@ -70,26 +80,31 @@ namespace Bootloader
             Application.Exit();
         }
         /// <summary>
-        /// DataReceived fires on a worker thread. Invoke runs the handler on the UI thread so it
-        /// can touch the controls, and blocks until that handler returns.
+        /// DataReceived fires on a worker thread. BeginInvoke runs the handler on the UI thread so
+        /// it can touch the controls, and does not wait for it, as Close on the UI thread waits
+        /// for this thread.
         /// </summary>
         private void s_Port_DataReceived(Object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
         {
-            this.Invoke(new EventHandler(ComPortDataRecevie));
+            this.BeginInvoke(new EventHandler(ComPortDataRecevie));
         }
 
         /// <summary>
         /// Reads all pending bytes and dispatches on the first bytes. 0x00 or 0x01 0x04 asks for
         /// the next firmware line, 0x21 0x03 starts the erase, and 0x63 0x21 with byte 3 equal to 1
-        /// is a version reply. A reply split across two events is handled as two chunks.
+        /// is a version reply. A reply split across two events is put together before it is read.
         /// </summary>
         private void ComPortDataRecevie(object sender, EventArgs e)
         {
-            int BytesInQue = s_Port.BytesToRead;
+            int BytesInQue = s_Port.IsOpen ? s_Port.BytesToRead : 0;
             if (BytesInQue > 0)
             {
-                byte[] rx = new byte[BytesInQue];
-                s_Port.Read(rx, 0, BytesInQue);
+                byte[] rx = new byte[rxPart.Length + BytesInQue];
+                rxPart.CopyTo(rx, 0);
+                s_Port.Read(rx, rxPart.Length, BytesInQue);
+                rxPart = rx.Length < (rx[0] == 0x63 ? 4 : rx[0] == 0x01 || rx[0] == 0x21 ? 2 : 1) ? rx : new byte[0];
+                if (rxPart.Length > 0)
+                    return;
 
                 if (rx[0] == 0x00)
                 {
@@ -147,6 +162,11 @@ namespace Bootloader
 					label_Status.Text = "Programming...";
 				}
 
+                if (progTimer.Enabled)
+                {
+                    progTimer.Stop();
+                    progTimer.Start();
+                }
                 progressBarBootload.Value += 1;
                 packet = hornbydcc.Bootloader.GetHexDataPacket(s_HexString);
                 try
@@ -194,8 +214,6 @@ namespace Bootloader
 
             btn_portOpen.Enabled = false;
 
-            s_Port.PortName = cb_PortSelected.Text;
-
                 if (cb_PortSelected.Items.Count == 0)
                 {
                     label_Status.ForeColor = Color.Red;
@@ -204,7 +222,7 @@ namespace Bootloader
                 }
                 else
                 {
-
+                    s_Port.PortName = cb_PortSelected.Text;
                     s_ComName = s_Port.PortName;
                     s_Port.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(s_Port_DataReceived);
                     s_Port.ErrorReceived += new System.IO.Ports.SerialErrorReceivedEventHandler(s_Port_ErrorReceived);
@@ -297,7 +315,7 @@ namespace Bootloader
             }
             cb_PortSelected.DataSource = SerialPort.GetPortNames();
 
-            while (cb_PortSelected.Text == " ")
+            while (cb_PortSelected.Text == "")
             {
                 try
                 {
@@ -312,6 +330,9 @@ namespace Bootloader
             // The name saved in the first stage overrides the current selection, so the same port
             // is reopened.
             s_Port.PortName = s_ComName;
+            // The first stage's handlers are taken off, so that each event is handled once.
+            s_Port.DataReceived -= new System.IO.Ports.SerialDataReceivedEventHandler(s_Port_DataReceived);
+            s_Port.ErrorReceived -= new System.IO.Ports.SerialErrorReceivedEventHandler(s_Port_ErrorReceived);
             s_Port.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(s_Port_DataReceived);
             s_Port.ErrorReceived += new System.IO.Ports.SerialErrorReceivedEventHandler(s_Port_ErrorReceived);
             s_Port.BaudRate = 115200;
@@ -326,6 +347,7 @@ namespace Bootloader
             {
                 MessageBox.Show("Error in open the Port!", "IOException", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Dispose();
+                return;
             }
             gpBox_ComPort.Enabled = false;
 
@@ -381,8 +403,8 @@ namespace Bootloader
 
 
         /// <summary>
-        /// Sends the erase command and starts a 30 s Forms timer. When it elapses, t1_Tick shows
-        /// the failure text.
+        /// Sends the erase command and starts the 30 s Forms timer, which each line sent starts
+        /// again. When it elapses, t1_Tick shows the failure text.
         /// </summary>
         private void sendErasePacket()
         {
@@ -391,7 +413,7 @@ namespace Bootloader
             byte[] packet = new byte[100];
             packet = hornbydcc.Bootloader.GetHexErasePacket();
             s_Port.Write(packet, 0, (int)hornbydcc.Bootloader.pktLength);
-            System.Windows.Forms.Timer myTimer = new System.Windows.Forms.Timer();
+            System.Windows.Forms.Timer myTimer = progTimer;
             myTimer.Interval = 30000;
             myTimer.Tick += new EventHandler(t1_Tick);
             myTimer.Start();
@@ -399,6 +421,7 @@ namespace Bootloader
 
         private void t1_Tick(object sender, EventArgs e)
         {
+            progTimer.Stop();
             label_Status.ForeColor = Color.Red;
             label_Status.Text = "Erase/Programming Fail! \nPlease exit!";
             btn_File.Enabled = true;
