@@ -2,15 +2,22 @@
 // keeps its slave side open (so the updater can close and reopen the port), links the slave as the
 // port name given, and answers what it receives as the controller would:
 //  normal mode: the version request 0x21 0x21 gets 0x63 0x21 <version 107> <station id> <xor>;
-//    the update-mode instruction 0x21 0x2F switches it to bootloader mode.
+//    the update-mode instruction 0x21 0x2F restarts it in bootloader mode: its port goes away
+//    and comes back the seconds given later (0 by default; -1: not under its old name).
 //  bootloader mode: erase 0x03 fills the flash with 0xFF and is answered 0x01 0x04 0x05; a HEX
 //    line 0x04 <record> is checked (its XOR and the record's checksum), written and answered
-//    0x00, a bad one 0xFF; finish 0x05 writes the flash, from address 0 to the highest byte
-//    written, to the file given and ends.
+//    0x00, a bad one 0xFF; each answer comes the seconds given after its packet (0 by default);
+//    finish 0x05 writes the flash, from address 0 to the highest byte written, to the file
+//    given and ends.
+// An answer of more than one byte reaches the updater in two pieces, as a USB serial link may
+// deliver it.
 // Usage: mono stubs/bin/Controller.exe /dev/ttyUSB<N> <flash file> [station id, 1 by default]
+//   [seconds away on restart] [seconds per bootloader answer]
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 static class Controller
 {
@@ -31,6 +38,7 @@ static class Controller
     static byte[] input = new byte[256];
     static int inputPos, inputLength;
     static byte[] flash = new byte[0x20000];
+    static int answerDelay;
 
     static void Main(string[] args)
     {
@@ -48,6 +56,14 @@ static class Controller
         try
         {
             NormalMode(args.Length > 2 ? byte.Parse(args[2]) : (byte)1);
+            int away = args.Length > 3 ? int.Parse(args[3]) : 0;
+            answerDelay = args.Length > 4 ? int.Parse(args[4]) * 1000 : 0;
+            File.Delete(args[0]);
+            if (away >= 0)
+            {
+                Thread.Sleep(away * 1000);
+                symlink(slavePath, args[0]);
+            }
             File.WriteAllBytes(args[1], BootloaderMode());
         }
         finally
@@ -156,15 +172,22 @@ static class Controller
         return input[inputPos++];
     }
 
-    /// <summary>Sends a one-byte answer as it is, a longer one closed by its XOR.</summary>
+    /// <summary>Sends a one-byte answer as it is, a longer one closed by its XOR and in two pieces.</summary>
     static void Send(params byte[] answer)
     {
+        Thread.Sleep(answerDelay);
         if (answer.Length > 1)
         {
             Array.Resize(ref answer, answer.Length + 1);
             for (int i = 0; i < answer.Length - 1; i++)
                 answer[answer.Length - 1] ^= answer[i];
         }
-        write(master, answer, (IntPtr)answer.Length);
+        int half = answer.Length / 2;
+        if (half > 0)
+        {
+            write(master, answer, (IntPtr)half);
+            Thread.Sleep(50);
+        }
+        write(master, answer.Skip(half).ToArray(), (IntPtr)(answer.Length - half));
     }
 }
