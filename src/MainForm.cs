@@ -25,7 +25,7 @@ namespace Bootloader
         /// The firmware image is an embedded resource. One reader over it is used both to count
         /// lines and to send them, so it is rewound between those uses.
         /// </summary>
-        private byte[] hexEmbbeded;
+        private byte[] hexEmbedded;
         private MemoryStream stream;
 
         private System.IO.Ports.SerialPort s_Port = new System.IO.Ports.SerialPort();
@@ -50,8 +50,8 @@ namespace Bootloader
         public MainForm()
         {
             InitializeComponent();
-            hexEmbbeded = Resources.HitUSB;
-            stream = new MemoryStream(hexEmbbeded);
+            hexEmbedded = Resources.HitUSB;
+            stream = new MemoryStream(hexEmbedded);
             s_Stream = new StreamReader(stream);
 
             // With no ports found, Update is disabled and only Exit is left usable.
@@ -86,7 +86,7 @@ namespace Bootloader
         /// </summary>
         private void s_Port_DataReceived(Object sender, System.IO.Ports.SerialDataReceivedEventArgs e)
         {
-            this.BeginInvoke(new EventHandler(ComPortDataRecevie));
+            this.BeginInvoke(new EventHandler(ComPortDataReceive));
         }
 
         /// <summary>
@@ -94,7 +94,7 @@ namespace Bootloader
         /// the next firmware line, 0x21 0x03 starts the erase, and 0x63 0x21 with byte 3 equal to 1
         /// is a version reply. A reply split across two events is put together before it is read.
         /// </summary>
-        private void ComPortDataRecevie(object sender, EventArgs e)
+        private void ComPortDataReceive(object sender, EventArgs e)
         {
             int BytesInQue = s_Port.IsOpen ? s_Port.BytesToRead : 0;
             if (BytesInQue > 0)
