@@ -34,7 +34,7 @@ namespace Bootloader
             this.label_Status = new System.Windows.Forms.Label();
             this.btn_portOpen = new System.Windows.Forms.Button();
             this.progressBarBootload = new System.Windows.Forms.ProgressBar();
-            this.btn_File = new System.Windows.Forms.Button();
+            this.btn_Exit = new System.Windows.Forms.Button();
             this.btn_PortsUpdate = new System.Windows.Forms.Button();
             this.gpBox_ComPort = new System.Windows.Forms.GroupBox();
             this.gpBox_Progress = new System.Windows.Forms.GroupBox();
@@ -92,15 +92,15 @@ namespace Bootloader
             this.progressBarBootload.Size = new System.Drawing.Size(275, 10);
             this.progressBarBootload.TabIndex = 6;
             // 
-            // btn_File
+            // btn_Exit
             // 
-            this.btn_File.Location = new System.Drawing.Point(187, 242);
-            this.btn_File.Name = "btn_File";
-            this.btn_File.Size = new System.Drawing.Size(100, 22);
-            this.btn_File.TabIndex = 9;
-            this.btn_File.Text = "Exit";
-            this.btn_File.UseVisualStyleBackColor = true;
-            this.btn_File.Click += new System.EventHandler(this.btn_File_Click);
+            this.btn_Exit.Location = new System.Drawing.Point(187, 242);
+            this.btn_Exit.Name = "btn_Exit";
+            this.btn_Exit.Size = new System.Drawing.Size(100, 22);
+            this.btn_Exit.TabIndex = 9;
+            this.btn_Exit.Text = "Exit";
+            this.btn_Exit.UseVisualStyleBackColor = true;
+            this.btn_Exit.Click += new System.EventHandler(this.btn_Exit_Click);
             // 
             // btn_PortsUpdate
             // 
@@ -169,7 +169,7 @@ namespace Bootloader
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(305, 344);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.btn_File);
+            this.Controls.Add(this.btn_Exit);
             this.Controls.Add(this.btn_PortsUpdate);
             this.Controls.Add(this.btn_portOpen);
             this.Controls.Add(this.pictureBox2);
@@ -183,7 +183,7 @@ namespace Bootloader
             this.MinimumSize = new System.Drawing.Size(300, 316);
             this.Name = "MainForm";
             this.Text = "Torvetra DCC e-Link ver 1.07";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
             this.Load += new System.EventHandler(this.MainForm_Load);
             this.gpBox_ComPort.ResumeLayout(false);
             this.gpBox_Progress.ResumeLayout(false);
@@ -198,7 +198,7 @@ namespace Bootloader
         private System.Windows.Forms.ComboBox cb_PortSelected;
         private System.Windows.Forms.Label label_message;
         private System.Windows.Forms.ProgressBar progressBarBootload;
-        private System.Windows.Forms.Button btn_File;
+        private System.Windows.Forms.Button btn_Exit;
         private System.Windows.Forms.Button btn_PortsUpdate;
         private System.Windows.Forms.Button btn_portOpen;
         private System.Windows.Forms.Label label_Status;

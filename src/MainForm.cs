@@ -41,11 +41,11 @@ namespace Bootloader
         private System.Windows.Forms.Timer progTimer = new System.Windows.Forms.Timer();
         
         /// <summary>
-        /// Each flag ends one of the DoEvents wait loops. Time_up is cleared by a Forms timer on
-        /// the UI thread, and Time_up_1 by a System.Timers timer on a pool thread.
+        /// Each flag ends one of the DoEvents wait loops. waitingForTick is cleared by a Forms timer
+        /// on the UI thread, and waitingForElapsed by a System.Timers timer on a pool thread.
         /// </summary>
-        private bool Time_up = true;
-        private bool Time_up_1 = true;
+        private bool waitingForTick = true;
+        private bool waitingForElapsed = true;
 
         public MainForm()
         {
@@ -66,7 +66,7 @@ namespace Bootloader
                 btn_portOpen.Enabled = false;
                 label_Status.ForeColor = Color.Red;
                 label_Status.Text = "Warning! \nNo connection is detected!\nPlease exit and \nmake sure the controller is connected!";
-                btn_File.Enabled = true;
+                btn_Exit.Enabled = true;
             }
         }
 
@@ -113,12 +113,12 @@ namespace Bootloader
 
                 else if (rx[0] == 0x01 && rx[1] == 0x04)
                 {
-                    btn_File.Enabled = false;
+                    btn_Exit.Enabled = false;
                     SendNextHex();
                 }
                 else if (rx[0] == 0x21 && rx[1] == 0x03)
                 {
-                    btn_File.Enabled = false;
+                    btn_Exit.Enabled = false;
                     sendErasePacket();
                 }
                 else if ((rx[0] == 0x63 && rx[1] == 0x21) && rx[3] == 0x01)
@@ -133,12 +133,12 @@ namespace Bootloader
                 else
                 {
                     label_Status.Text = "Uncorrect device! Please exit!";
-                    btn_File.Enabled = true;
+                    btn_Exit.Enabled = true;
                 }
             }
         }
 
-        private void btn_File_Click(object sender, EventArgs e)
+        private void btn_Exit_Click(object sender, EventArgs e)
         {
             Dispose();
             Close();
@@ -179,7 +179,7 @@ namespace Bootloader
                     MessageBox.Show("Error in open the Port!", "IOException", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     label_Status.ForeColor = Color.Red;
 					label_Status.Text = "Erase/Programming Fail! \nPlease exit!";
-                    btn_File.Enabled = true;
+                    btn_Exit.Enabled = true;
                 }
 
             }
@@ -187,8 +187,8 @@ namespace Bootloader
             {
 
                 label_Status.Text = "Program Completed";
-                btn_File.Text = "Completed";
-                btn_File.Enabled = true;
+                btn_Exit.Text = "Completed";
+                btn_Exit.Enabled = true;
                 s_Stream.BaseStream.Position = 0;
                 packet = hornbydcc.Bootloader.GetHexFinishPacket();
                 s_Port.Write(packet, 0, (int)hornbydcc.Bootloader.pktLength);
@@ -218,7 +218,7 @@ namespace Bootloader
                 {
                     label_Status.ForeColor = Color.Red;
                     label_Status.Text = "No connection is detected!\nPlease Exit!";
-                    btn_File.Enabled = true;
+                    btn_Exit.Enabled = true;
                 }
                 else
                 {
@@ -250,7 +250,7 @@ namespace Bootloader
 
                     // Pumps messages until t_Tick clears the flag, so serial replies are still
                     // handled while waiting.
-                    while (Time_up)
+                    while (waitingForTick)
                     {
                         try
                         {
@@ -297,15 +297,15 @@ namespace Bootloader
             }
 
             label_Status.Text = "Update continue...";
-            // Set before the timer starts, because theout clears it on a pool thread.
-            Time_up_1 = true;
+            // Set before the timer starts, because waitTimer_Elapsed clears it on a pool thread.
+            waitingForElapsed = true;
             System.Timers.Timer myTimer1 = new System.Timers.Timer(15000);
-            myTimer1.Elapsed += new System.Timers.ElapsedEventHandler(theout);
+            myTimer1.Elapsed += new System.Timers.ElapsedEventHandler(waitTimer_Elapsed);
             myTimer1.AutoReset = false;
             myTimer1.Enabled = true;
             myTimer1.Start();
 
-            while (Time_up_1)
+            while (waitingForElapsed)
             {
                 try
                 {
@@ -365,14 +365,14 @@ namespace Bootloader
             progressBarBootload.Maximum = s_HexTotalLines;
 
             // Waits 1 s after reopening before the erase packet is sent.
-            Time_up_1 = true;
+            waitingForElapsed = true;
             System.Timers.Timer myTimer2 = new System.Timers.Timer(1000);
-            myTimer2.Elapsed += new System.Timers.ElapsedEventHandler(theout);
+            myTimer2.Elapsed += new System.Timers.ElapsedEventHandler(waitTimer_Elapsed);
             myTimer2.AutoReset = false;
             myTimer2.Enabled = true;
             myTimer2.Start();
 
-            while (Time_up_1)
+            while (waitingForElapsed)
             {
                 try
                 {
@@ -388,10 +388,10 @@ namespace Bootloader
 
         private void t_Tick(object sender, EventArgs e)
         {
-            Time_up = false;
+            waitingForTick = false;
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             Application.Exit();
         }
@@ -424,16 +424,16 @@ namespace Bootloader
             progTimer.Stop();
             label_Status.ForeColor = Color.Red;
             label_Status.Text = "Erase/Programming Fail! \nPlease exit!";
-            btn_File.Enabled = true;
+            btn_Exit.Enabled = true;
         }
 
         /// <summary>
         /// Runs on a pool thread, so it only clears the flag and touches no controls.
         /// </summary>
-        public void theout(Object source, System.Timers.ElapsedEventArgs e)
+        public void waitTimer_Elapsed(Object source, System.Timers.ElapsedEventArgs e)
         {
             
-            Time_up_1 = false;
+            waitingForElapsed = false;
         }
 
         private void MainForm_Load(object sender, EventArgs e)
