@@ -36,7 +36,8 @@ namespace Bootloader
         private byte[] rxPart = new byte[0];
 
         /// <summary>
-        /// Counts 30 s from the erase, and again from each line sent; t1_Tick shows the failure.
+        /// Counts 30 s from the erase, and again from each line sent; progTimer_Tick shows the
+        /// failure.
         /// </summary>
         private System.Windows.Forms.Timer progTimer = new System.Windows.Forms.Timer();
         
@@ -404,7 +405,7 @@ namespace Bootloader
 
         /// <summary>
         /// Sends the erase command and starts the 30 s Forms timer, which each line sent starts
-        /// again. When it elapses, t1_Tick shows the failure text.
+        /// again. When it elapses, progTimer_Tick shows the failure text.
         /// </summary>
         private void sendErasePacket()
         {
@@ -413,13 +414,12 @@ namespace Bootloader
             byte[] packet = new byte[100];
             packet = hornbydcc.Bootloader.GetHexErasePacket();
             s_Port.Write(packet, 0, (int)hornbydcc.Bootloader.pktLength);
-            System.Windows.Forms.Timer myTimer = progTimer;
-            myTimer.Interval = 30000;
-            myTimer.Tick += new EventHandler(t1_Tick);
-            myTimer.Start();
+            progTimer.Interval = 30000;
+            progTimer.Tick += new EventHandler(progTimer_Tick);
+            progTimer.Start();
         }
 
-        private void t1_Tick(object sender, EventArgs e)
+        private void progTimer_Tick(object sender, EventArgs e)
         {
             progTimer.Stop();
             label_Status.ForeColor = Color.Red;
