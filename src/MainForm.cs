@@ -331,11 +331,7 @@ namespace Bootloader
             // The name saved in the first stage overrides the current selection, so the same port
             // is reopened.
             s_Port.PortName = s_ComName;
-            // The first stage's handlers are taken off, so that each event is handled once.
-            s_Port.DataReceived -= new System.IO.Ports.SerialDataReceivedEventHandler(s_Port_DataReceived);
-            s_Port.ErrorReceived -= new System.IO.Ports.SerialErrorReceivedEventHandler(s_Port_ErrorReceived);
-            s_Port.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(s_Port_DataReceived);
-            s_Port.ErrorReceived += new System.IO.Ports.SerialErrorReceivedEventHandler(s_Port_ErrorReceived);
+            // The handlers added in the first stage stay on the port, so each event is handled once.
             s_Port.BaudRate = 115200;
             s_Port.DataBits = 8;
             s_Port.Parity = System.IO.Ports.Parity.None;
